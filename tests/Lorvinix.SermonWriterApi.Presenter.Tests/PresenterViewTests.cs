@@ -19,18 +19,19 @@ public sealed class PresenterViewTests
 	public void SermonBecomesThePage()
 	{
 		var config = new PresenterConfig { ApiBaseUrl = "http://localhost:5000/", ProclaimServicesBaseUrl = "http://localhost:5001/" };
-		var (pageConfig, data) = ReadPage(PresenterView.CreatePresenterViewHtml(Sermon("{'BlockServiceItems':[{'BlockId':'b1','ServiceItemId':'s1'}]}"), "Grâce", "sermon-1", config));
+		var (pageConfig, data) = ReadPage(PresenterView.CreatePresenterViewHtml(Sermon("{'BlockServiceItems':[{'BlockId':'b1','ServiceItemId':'s1'},{'BlockId':'b1','ServiceItemId':'s2'}]}"), "Grâce", "sermon-1", config));
 
 		var page = JObject.Parse(data);
-		Assert.Equal("Grâce", page["Title"]);
-		Assert.Equal("new", page["ProclaimPresentationId"]);
+		Assert.Equal("Grâce", (string) page["Title"]);
+		Assert.Equal("new", (string) page["ProclaimPresentationId"]);
 		var slideGroups = page["Content"]["Blocks"][0]["SlideGroups"];
-		Assert.Equal("s1", slideGroups[0]["ProclaimServiceItemId"]);
-		Assert.Equal(JTokenType.Null, slideGroups[1]["ProclaimServiceItemId"].Type);
-		Assert.Equal("Hello world Amen", slideGroups[0]["PlaceholderSlideText"]);
-		Assert.Equal("Only", slideGroups[1]["PlaceholderSlideText"]);
-		Assert.Equal("http://localhost:5000", pageConfig["ApiBaseUrl"]);
-		Assert.Equal("http://localhost:5001", pageConfig["ProclaimServicesBaseUrl"]);
+		Assert.Equal("s1", (string) slideGroups[0]["ProclaimServiceItemId"]);
+		Assert.Equal("s2", (string) slideGroups[1]["ProclaimServiceItemId"]);
+		Assert.Equal(JTokenType.Null, slideGroups[2]["ProclaimServiceItemId"].Type);
+		Assert.Equal("Hello world Amen", (string) slideGroups[0]["PlaceholderSlideText"]);
+		Assert.Equal("Only", (string) slideGroups[1]["PlaceholderSlideText"]);
+		Assert.Equal("http://localhost:5000", (string) pageConfig["ApiBaseUrl"]);
+		Assert.Equal("http://localhost:5001", (string) pageConfig["ProclaimServicesBaseUrl"]);
 	}
 
 	[Fact]
@@ -53,7 +54,7 @@ public sealed class PresenterViewTests
 		Assert.DoesNotContain("\"s1\"", data);
 
 		(log, _) = CaptureLog(() => Sermon("{'BlockServiceItems':[{'BlockId':'b1','ServiceItemId':'s1'},{'BlockId':'gone','ServiceItemId':'s9'}]}"));
-		Assert.Equal("INFO PresenterView: Mismatching slide groups and service items for id sermon-1: 2:1, 1 blocks (containing service items) no longer present in sermon",
+		Assert.Equal("INFO PresenterView: Mismatching slide groups and service items for id sermon-1: 3:1, 1 blocks (containing service items) no longer present in sermon",
 			log.Trim());
 	}
 
@@ -74,7 +75,7 @@ public sealed class PresenterViewTests
 	}
 
 	/// <summary>
-	/// A block with two slide groups; the newest Proclaim export holds the given mapping, an older
+	/// A block with three slide groups; the newest Proclaim export holds the given mapping, an older
 	/// one and a newer export of another kind are passed over.
 	/// </summary>
 	private static SermonContentDto Sermon(string mapping) => ("""
@@ -85,7 +86,8 @@ public sealed class PresenterViewTests
 				{ "Id": "pdf", "Kind": "pdf", "Date": "2026-03-01" } ] },
 			"Blocks": [ { "Id": "b1", "SlideGroups": [
 				{ "Media": { "Data": { "Fields": [ { "ValueType": "richText", "Value": "<p> Hello <b>world</b></p>" }, { "ValueType": "text", "Value": " Amen " } ] } } },
-				{ "Media": { "Data": { "Fields": [ { "ValueType": "richText", "Value": "<p>broken" }, { "ValueType": "text", "Value": "Only" } ] } } } ] } ]
+				{ "Media": { "Data": { "Fields": [ { "ValueType": "richText", "Value": "<p>broken" }, { "ValueType": "text", "Value": "Only" } ] } } },
+				{ "Media": { "Data": { "Fields": [] } } } ] } ]
 		}
 		""").Replace("MAPPING", mapping).FromJson<SermonContentDto>();
 
