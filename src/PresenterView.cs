@@ -107,7 +107,7 @@ public static class PresenterView
 					// Slide groups pair with this block's service items by position; groups beyond
 					// the last matching item get a null service item id.
 					var proclaimServiceItem = proclaimServiceItemsForBlock?.Count > i ? proclaimServiceItemsForBlock[i] : null;
-					var convertedGroup = ConvertSlideGroupsToPresenterSlideGroups(slideGroup, proclaimServiceItem?.ServiceItemId);
+					var convertedGroup = ConvertSlideGroupToPresenterSlideGroup(slideGroup, proclaimServiceItem?.ServiceItemId);
 					presenterSlideGroups.Add(convertedGroup);
 				}
 			}
@@ -142,19 +142,19 @@ public static class PresenterView
 		var blockIds = blocks.Select(x => x.Id).ToList();
 		// Counts mapping entries whose block id is absent from the sermon; entries with a null
 		// block id are not counted.
-		var deletedBlockIds = proclaimServiceItemMapping
+		var deletedBlockCount = proclaimServiceItemMapping
 			?.BlockServiceItems
 			?.Where(x => x.BlockId != null && !blockIds.Contains(x.BlockId))
 			.Count();
-		if ( deletedBlockIds.HasValue && deletedBlockIds.Value > 0 )
-			alerts.Add($"{deletedBlockIds} blocks (containing service items) no longer present in sermon");
+		if ( deletedBlockCount.HasValue && deletedBlockCount.Value > 0 )
+			alerts.Add($"{deletedBlockCount} blocks (containing service items) no longer present in sermon");
 		if ( alerts.Count > 0 )
 			Log.Info("Mismatching slide groups and service items for id " + loggingId + ": " + alerts.Join(", "));
 
 		return presenterBlocks.ToReadOnlyCollection();
 	}
 
-	private static PresenterSlideGroupDto ConvertSlideGroupsToPresenterSlideGroups(
+	private static PresenterSlideGroupDto ConvertSlideGroupToPresenterSlideGroup(
 		SlideGroupDto slideGroup,
 		string proclaimServiceItemId)
 	{
