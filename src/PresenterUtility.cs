@@ -10,7 +10,7 @@ internal static class PresenterUtility
 	/// </summary>
 	public static string ReadEmbeddedResource(string name)
 	{
-		using Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name)!;
+		using Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name);
 		using StreamReader streamReader = new(stream);
 		return streamReader.ReadToEnd();
 	}

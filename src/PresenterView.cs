@@ -55,8 +55,7 @@ public static class PresenterView
 	/// </summary>
 	public static string CreatePresenterViewHtml(string dataJson, PresenterConfig config)
 	{
-		string html = CreateHtml(dataJson, config);
-		return html;
+		return CreateHtml(dataJson, config);
 	}
 
 	private static string CreateHtml(string data, PresenterConfig config)
@@ -75,11 +74,11 @@ public static class PresenterView
 		// Replace inserts the payload right after the opening tag; if the bundled page lacks that
 		// exact tag text, nothing is embedded and no error is raised.
 		html = html.Replace(
-			$"<script type=\"application/json\" id=\"sermon-config\">",
-			$"<script type=\"application/json\" id=\"sermon-config\">" + JsonUtility.ToJson(config));
+			"<script type=\"application/json\" id=\"sermon-config\">",
+			"<script type=\"application/json\" id=\"sermon-config\">" + JsonUtility.ToJson(config));
 		html = html.Replace(
-			$"<script type=\"application/json\" id=\"sermon-data\">",
-			$"<script type=\"application/json\" id=\"sermon-data\">" + dataBase64);
+			"<script type=\"application/json\" id=\"sermon-data\">",
+			"<script type=\"application/json\" id=\"sermon-data\">" + dataBase64);
 
 		return html;
 	}
@@ -107,8 +106,7 @@ public static class PresenterView
 					// Slide groups pair with this block's service items by position; groups beyond
 					// the last matching item get a null service item id.
 					var proclaimServiceItem = proclaimServiceItemsForBlock?.Count > i ? proclaimServiceItemsForBlock[i] : null;
-					var convertedGroup = ConvertSlideGroupToPresenterSlideGroup(slideGroup, proclaimServiceItem?.ServiceItemId);
-					presenterSlideGroups.Add(convertedGroup);
+					presenterSlideGroups.Add(ConvertSlideGroupToPresenterSlideGroup(slideGroup, proclaimServiceItem?.ServiceItemId));
 				}
 			}
 			presenterBlocks.Add(new PresenterSermonBlockDto
