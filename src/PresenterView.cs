@@ -6,7 +6,6 @@ using Libronix.Utility.Json;
 using Libronix.Utility.Logging;
 using Lorvinix.SermonWriterApi.Client.Dtos;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,3 @@
-using Libronix.Utility;
-
 namespace Lorvinix.SermonWriterApi.Presenter.Examples;
 
 public static class Static
